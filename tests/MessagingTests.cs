@@ -18,7 +18,7 @@ public class PingCommand : ICommandModel
     public string Text { get; set; } = string.Empty;
 }
 
-public class PingCommandConsumer(IGenericMessageHandler handler, Probe probe) : IConsumer<PingCommand>
+public class PingCommandConsumer(IGenericMessageHandler handler, TaskCompletionSource<Exception> failed) : IConsumer<PingCommand>
 {
     public static readonly ActivitySource Source = new("Ping");
 
@@ -30,35 +30,23 @@ public class PingCommandConsumer(IGenericMessageHandler handler, Probe probe) : 
         }
         catch (Exception e)
         {
-            probe.Failed.TrySetResult(e);
+            failed.TrySetResult(e);
             throw;
         }
     }
 }
 
-public class PingService(Probe probe) : IService<PingCommand>
+public class PingService : IService<PingCommand>
 {
-    public Task<ICommandResult> Invoke(PingCommand model)
-    {
-        probe.Handled.TrySetResult(model.Text);
-        var result = new CommandResult { Success = model.Text != "fail" };
-        if (!result.Success)
-            result.Errors.AddRange(["bad", "worse"]);
-        return Task.FromResult<ICommandResult>(result);
-    }
-}
-
-public class Probe
-{
-    public TaskCompletionSource<string> Handled { get; } = new();
-    public TaskCompletionSource<Exception> Failed { get; } = new();
+    public Task<ICommandResult> Invoke(PingCommand model) =>
+        Task.FromResult<ICommandResult>(new CommandResult { Errors = ["bad", model.Text] });
 }
 
 // One class, so that the tests that start a bus run one after another.
 public class MessagingTests : IAsyncLifetime
 {
     private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
-    private readonly Probe _probe = new();
+    private readonly TaskCompletionSource<Exception> _failed = new();
     private ServiceProvider? _provider;
 
     public Task InitializeAsync() => Task.CompletedTask;
@@ -73,7 +61,7 @@ public class MessagingTests : IAsyncLifetime
     private async Task<IMessageSender> StartBus(Action<MessagingConfigurationBuilder> configure)
     {
         var services = new ServiceCollection().AddMessaging(configure);
-        services.AddSingleton(_probe);
+        services.AddSingleton(_failed);
         services.AddScoped<IService<PingCommand>, PingService>();
         _provider = services.BuildServiceProvider();
         using var cancel = new CancellationTokenSource(Timeout);
@@ -133,13 +121,12 @@ public class MessagingTests : IAsyncLifetime
 
         await sender.SendCommandAsync(new PingCommand { Text = "fail" }, "ping-command");
 
-        Assert.Equal("fail", await _probe.Handled.Task.WaitAsync(Timeout));
-        var error = await _probe.Failed.Task.WaitAsync(Timeout);
+        var error = await _failed.Task.WaitAsync(Timeout);
         Assert.IsType<ServerHandlerException>(error);
-        Assert.Equal("Consumer Error: bad; worse", error.Message);
+        Assert.Equal("Consumer Error: bad; fail", error.Message);
         var activity = Assert.Single(stopped);
         Assert.Equal(ActivityStatusCode.Error, activity.Status);
-        Assert.Equal("bad; worse", activity.GetTagItem("Error"));
+        Assert.Equal("bad; fail", activity.GetTagItem("Error"));
     }
 
     [Fact]
